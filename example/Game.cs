@@ -35,24 +35,24 @@ public static class Game
 
     public static soundControl Build()
     {
-        Engine.NewScene();
-        new GameObject("Camera") { tag = "MainCamera" }.transform.position = new Vector3(0, 0, -10);
-        GameObject[] notes = { Engine.Prefab("atk"), Engine.Prefab("spd"), Engine.Prefab("def") };
+        GameObject[] notes = { new GameObject("atk"), new GameObject("spd"), new GameObject("def") };
         foreach (GameObject note in notes)
         {
             note.tag = note.name;
             note.AddComponent<BoxCollider2D>();
             note.AddComponent<FireDown>();
         }
-        GameObject effect = Engine.Prefab("Effect");
+        GameObject effect = new GameObject("Effect");
         effect.AddComponent<ParticleDeathScript>();
-        GameObject weapon = Engine.Prefab("Weapon");
+        GameObject weapon = new GameObject("Weapon");
         BoxCollider2D blade = weapon.AddComponent<BoxCollider2D>();
         (blade.size, blade.offset) = (new Vector2(2, 0.5f), new Vector2(1, 0));
         weapon.AddComponent<WeaponControl>();
+        Transform p1 = Fighter("1", weapon), p2 = Fighter("2", weapon);
+        Engine.NewScene();
+        new GameObject("Camera") { tag = "MainCamera" }.transform.position = new Vector3(0, 0, -10);
         soundControl control = new GameObject("Music").AddComponent<soundControl>();
-        control.p1 = Fighter("1", weapon);
-        control.p2 = Fighter("2", weapon);
+        (control.p1, control.p2) = (p1, p2);
         control.beatGame = new GameObject("Board").transform;
         control.buttons = Child("Buttons", control.beatGame, 0);
         control.manage1 = Manager(control, notes, -5);
@@ -83,7 +83,7 @@ public static class Game
 
     static Transform Fighter(string playerNo, GameObject weapon)
     {
-        GameObject fighter = Engine.Prefab("P" + playerNo);
+        GameObject fighter = new GameObject("P" + playerNo);
         fighter.tag = "Player";
         fighter.AddComponent<BoxCollider2D>();
         fighter.AddComponent<Animator>();

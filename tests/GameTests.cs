@@ -120,8 +120,9 @@ public class GameTests
     {
         GameObject[] fighters = Battle();
         Transform camera = GameObject.FindWithTag("MainCamera").transform;
+        (fighters[0].GetComponent<PlayerMovement>().health, fighters[1].GetComponent<PlayerMovement>().attack) = (10, 10);
         Input.axes["Horizontal2"] = -1;
-        Engine.Run(2.7f);
+        Engine.Run(2);
         Input.axes["Horizontal2"] = 0;
         Press("Fire2");
         Engine.Frame();

@@ -23,13 +23,6 @@ public static class Engine
         Time.time = 0;
     }
 
-    public static GameObject Prefab(string name)
-    {
-        GameObject prefab = new GameObject(name);
-        objects.Remove(prefab);
-        return prefab;
-    }
-
     public static void Run(float seconds)
     {
         for (int i = 0; i < Math.Round(seconds / Time.deltaTime); i++)
@@ -171,7 +164,6 @@ public class Object
         GameObject clone = new GameObject(source.name + "(Clone)") { tag = source.tag };
         clone.transform.position = position;
         clone.transform.rotation = rotation;
-        clone.transform.localScale = source.transform.localScale;
         foreach (Component component in source.components)
         {
             Component copy = (Component)component.MemberwiseClone();
