@@ -65,12 +65,8 @@ public static class Game
         (info.p1, info.p2) = (control.p1, control.p2);
         Transform stats1 = control.playerStats1 = Child("Stats1", info.transform, 0).transform;
         Transform stats2 = control.playerStats2 = Child("Stats2", info.transform, 0).transform;
-        info.health = Label(stats1);
-        info.speed = Label(stats1);
-        info.atk = Label(stats1);
-        info.health2 = Label(stats2);
-        info.speed2 = Label(stats2);
-        info.atk2 = Label(stats2);
+        (info.health, info.speed, info.atk) = (Label(stats1), Label(stats1), Label(stats1));
+        (info.health2, info.speed2, info.atk2) = (Label(stats2), Label(stats2), Label(stats2));
         control.canvas = new GameObject("Canvas").transform;
         AudioSource song = control.gameObject.AddComponent<AudioSource>();
         song.clip = new AudioClip { length = 30 };

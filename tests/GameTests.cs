@@ -23,31 +23,32 @@ public class GameTests
     public void PlayerOneHitAddsFourAndShowsTheEffectForHalfASecondAndMissTakesOneDownToThree()
     {
         soundControl music = Game.Build();
+        Hit(music.manage1, "1");
         GameObject note = Hit(music.manage1, "1");
-        Assert.Equal(7, Stats(music.p1)[Kind(note)]);
+        Assert.Equal(11, Stats(music.p1)[Kind(note)]);
         Engine.Run(0.48f);
-        Assert.Single(Objects("Effect(Clone)"));
+        Assert.Equal(2, Objects("Effect(Clone)").Length);
         Engine.Run(0.06f);
         Assert.Empty(Objects("Effect(Clone)"));
         Assert.DoesNotContain(note, Engine.objects);
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < 9; i++)
         {
             Press("Red1", "Green1", "Blue1");
-            Assert.Equal(Math.Max(9, 12 - i), Stats(music.p1).Sum());
+            Assert.Equal(Math.Max(9, 16 - i), Stats(music.p1).Sum());
         }
     }
 
     [Fact]
-    public void PlayerTwoHitAddsItsGainLessItsOwnMissAndStopsAtTheCap()
+    public void PlayerTwoHitAddsItsGainAndStopsAtTheCap()
     {
         soundControl music = Game.Build();
         GameObject note = Hit(music.manage2, "2");
-        Assert.Equal(new[] { 4, 8, 8 }[Kind(note)], Stats(music.p2)[Kind(note)]);
+        Assert.Equal(new[] { 5, 9, 9 }[Kind(note)], Stats(music.p2)[Kind(note)]);
         PlayerMovement player = music.p2.GetComponent<PlayerMovement>();
         (player.attack, player.speed, player.health) = (30, 30, 30);
         Engine.Run(1);
         Hit(music.manage2, "2");
-        Assert.Equal(new[] { 29f, 29f, 29f }, Stats(music.p2));
+        Assert.Equal(88, Stats(music.p2).Sum());
     }
 
     [Fact]

@@ -5,6 +5,7 @@ public class DetectRhythm: MonoBehaviour {
 	public Transform player;
 	public string playerNum;
 	public Transform specialEffectsSuperDuperGreatness;
+	Collider2D note;
 
 	// Use this for initialization
 	void Start () {
@@ -13,23 +14,26 @@ public class DetectRhythm: MonoBehaviour {
 		player.GetComponent<PlayerMovement> ().health = 3;
 	}
 
-	void FixedUpdate()
+	void Update()
 	{
 		Debug.Log ("Updating");
-		if (Input.GetButtonDown("Red"+playerNum))
+		if (note != null) {
+			Hit (note);
+		}
+		if (Input.GetButtonDown("Red"+playerNum) && (note == null || note.tag != "atk"))
 		{
 			if (player.GetComponent<PlayerMovement> ().attack > 3) {
 				player.GetComponent<PlayerMovement> ().attack -= 1;
 				Debug.Log ("Red Fail" + playerNum);
 			}
 		}
-		if (Input.GetButtonDown("Green" + playerNum)) {
+		if (Input.GetButtonDown("Green" + playerNum) && (note == null || note.tag != "spd")) {
 			if (player.GetComponent<PlayerMovement> ().speed > 3) {
 				player.GetComponent<PlayerMovement> ().speed -= 1;
 				Debug.Log ("Green Fail" + playerNum);
 			}
 		}
-		if (Input.GetButtonDown("Blue" + playerNum)) {
+		if (Input.GetButtonDown("Blue" + playerNum) && (note == null || note.tag != "def")) {
 			if (player.GetComponent<PlayerMovement> ().health > 3) {
 				player.GetComponent<PlayerMovement> ().health -= 1;
 				Debug.Log ("Blue Fail" + playerNum);
@@ -40,6 +44,11 @@ public class DetectRhythm: MonoBehaviour {
 	void OnTriggerStay2D(Collider2D coll)
 	{
 		Debug.Log ("Trigger Stay");
+		note = coll;
+	}
+
+	void Hit(Collider2D coll)
+	{
 		if (coll.gameObject.tag == "atk" && Input.GetButtonDown("Red" + playerNum)) {
 			if(player.GetComponent<PlayerMovement> ().attack < 25){
 				GameObject FX = Instantiate (specialEffectsSuperDuperGreatness, transform.position,
@@ -71,6 +80,7 @@ public class DetectRhythm: MonoBehaviour {
 
 	void OnTriggerExit2D(Collider2D coll)
 	{
+		note = null;
 		Destroy (coll.gameObject);
 	}
 

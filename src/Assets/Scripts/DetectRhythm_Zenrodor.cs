@@ -6,6 +6,7 @@ public class DetectRhythm_Zenrodor : MonoBehaviour
     public Transform player;
     public string playerNum;
     public Transform specialEffectsSuperDuperGreatness;
+    Collider2D note;
 
     // Use this for initialization
     void Start()
@@ -18,7 +19,11 @@ public class DetectRhythm_Zenrodor : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (Input.GetButtonDown("Red" + playerNum))
+        if (note != null)
+        {
+            Hit(note);
+        }
+        if (Input.GetButtonDown("Red" + playerNum) && (note == null || note.tag != "atk"))
         {
             if (player.GetComponent<PlayerMovement>().attack > 3)
             {
@@ -26,7 +31,7 @@ public class DetectRhythm_Zenrodor : MonoBehaviour
             }
         }
 
-        if (Input.GetButtonDown("Green" + playerNum))
+        if (Input.GetButtonDown("Green" + playerNum) && (note == null || note.tag != "spd"))
         {
             if (player.GetComponent<PlayerMovement>().speed > 3)
             {
@@ -36,7 +41,7 @@ public class DetectRhythm_Zenrodor : MonoBehaviour
         }
 
 
-        if (Input.GetButtonDown("Blue" + playerNum))
+        if (Input.GetButtonDown("Blue" + playerNum) && (note == null || note.tag != "def"))
         {
             if (player.GetComponent<PlayerMovement>().health > 3)
             {
@@ -47,6 +52,11 @@ public class DetectRhythm_Zenrodor : MonoBehaviour
 
 
     void OnTriggerStay2D(Collider2D coll)
+    {
+        note = coll;
+    }
+
+    void Hit(Collider2D coll)
     {
         if (coll.gameObject.tag == "atk" && Input.GetButtonDown("Red" + playerNum))
         {
@@ -85,6 +95,7 @@ public class DetectRhythm_Zenrodor : MonoBehaviour
 
     void OnTriggerExit2D(Collider2D coll)
     {
+        note = null;
         Destroy(coll.gameObject);
     }
 
