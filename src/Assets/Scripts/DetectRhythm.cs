@@ -51,8 +51,8 @@ public class DetectRhythm: MonoBehaviour {
 	{
 		if (coll.gameObject.tag == "atk" && Input.GetButtonDown("Red" + playerNum)) {
 			if(player.GetComponent<PlayerMovement> ().attack < 25){
-				GameObject FX = Instantiate (specialEffectsSuperDuperGreatness, transform.position,
-					Quaternion.identity) as GameObject;
+				Instantiate (specialEffectsSuperDuperGreatness, transform.position,
+					Quaternion.identity);
 				player.GetComponent<PlayerMovement> ().attack += 4;
 				Debug.Log (coll.gameObject.tag + playerNum);
 			}
@@ -60,8 +60,8 @@ public class DetectRhythm: MonoBehaviour {
 
 		if (coll.gameObject.tag == "spd" && Input.GetButtonDown("Green" + playerNum)) {
 			if (player.GetComponent<PlayerMovement> ().speed < 15) {
-				GameObject FX = Instantiate (specialEffectsSuperDuperGreatness, transform.position,
-					Quaternion.identity) as GameObject;
+				Instantiate (specialEffectsSuperDuperGreatness, transform.position,
+					Quaternion.identity);
 				player.GetComponent<PlayerMovement> ().speed += 4;
 				Debug.Log (coll.gameObject.tag + playerNum);
 			}
@@ -69,8 +69,8 @@ public class DetectRhythm: MonoBehaviour {
 
 		if (coll.gameObject.tag == "def" && Input.GetButtonDown("Blue" + playerNum)) {
 			if(player.GetComponent<PlayerMovement> ().health < 25){
-				GameObject FX = Instantiate (specialEffectsSuperDuperGreatness, transform.position,
-					Quaternion.identity) as GameObject;
+				Instantiate (specialEffectsSuperDuperGreatness, transform.position,
+					Quaternion.identity);
 				player.GetComponent<PlayerMovement> ().health += 4;
 				Debug.Log (coll.gameObject.tag + playerNum);
 			}

@@ -62,8 +62,8 @@ public class DetectRhythm_Zenrodor : MonoBehaviour
         {
             if (player.GetComponent<PlayerMovement>().attack < 30)
             {
-                GameObject FX = Instantiate(specialEffectsSuperDuperGreatness, transform.position,
-                    Quaternion.identity) as GameObject;
+                Instantiate(specialEffectsSuperDuperGreatness, transform.position,
+                    Quaternion.identity);
                 player.GetComponent<PlayerMovement>().attack += 6;
             }
             Debug.Log(coll.gameObject.tag);
@@ -73,8 +73,8 @@ public class DetectRhythm_Zenrodor : MonoBehaviour
         {
             if (player.GetComponent<PlayerMovement>().speed < 30)
             {
-                GameObject FX = Instantiate(specialEffectsSuperDuperGreatness, transform.position,
-                    Quaternion.identity) as GameObject;
+                Instantiate(specialEffectsSuperDuperGreatness, transform.position,
+                    Quaternion.identity);
                 player.GetComponent<PlayerMovement>().speed += 6;
             }
             Debug.Log(coll.gameObject.tag);
@@ -84,8 +84,8 @@ public class DetectRhythm_Zenrodor : MonoBehaviour
         {
             if (player.GetComponent<PlayerMovement>().health < 30)
             {
-                GameObject FX = Instantiate(specialEffectsSuperDuperGreatness, transform.position,
-                    Quaternion.identity) as GameObject;
+                Instantiate(specialEffectsSuperDuperGreatness, transform.position,
+                    Quaternion.identity);
                 player.GetComponent<PlayerMovement>().health += 2;
             }
             Debug.Log(coll.gameObject.tag);
