@@ -37,8 +37,7 @@ public class PlayerMovement : MonoBehaviour
 
         if (Input.GetButtonDown("Fire" + playerNo) && wepCoolDown > 0)
         {
-            Vector3 wepCongration = transform.position;
-            GameObject projectile = (GameObject)Instantiate(weaponOfChoice, wepCongration,
+            GameObject projectile = (GameObject)Instantiate(weaponOfChoice, transform.position,
                 Quaternion.Euler(0, 0, angle - 180));
             projectile.transform.localScale += new Vector3(attack / 10, attack / 10, 0);
             projectile.transform.SetParent(transform);
