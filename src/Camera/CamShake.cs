@@ -18,7 +18,7 @@ public class CamShake : MonoBehaviour {
 
 	void Update()
 	{
-		if ((shakeTime > 0)) {
+		if (shakeTime > 0) {
 			camTransform.localPosition = originalPos + Random.insideUnitCircle * shakeIntensity;
 			shakeTime -= Time.deltaTime * decreaseFactor;
 		} else {
