@@ -47,8 +47,8 @@ public class GameTests
         PlayerMovement player = music.p2.GetComponent<PlayerMovement>();
         (player.attack, player.speed, player.health) = (30, 30, 30);
         Engine.Run(1);
-        Hit(music.manage2, "2");
-        Assert.Equal(88, Stats(music.p2).Sum());
+        GameObject capped = Hit(music.manage2, "2");
+        Assert.Equal(kinds.Select(kind => kind == capped.tag ? 30f : 29f), Stats(music.p2));
     }
 
     [Fact]
